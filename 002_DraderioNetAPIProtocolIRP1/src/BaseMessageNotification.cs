@@ -222,7 +222,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public IMessageNotification Clone() { this.statusCode = -1; this.rxData = null; return this; }
         #endregion
 
-        public RFIDInterface.ReceivedInfo ReceivedMessage { get { return null; } }
+        public ReceivedInfo ReceivedMessage { get { return null; } }
 
     }
 }

@@ -2,7 +2,7 @@ using System;
 
 namespace Draderio.NetAPI.Protocol.IRP1
 {
-    public class EpcFilter_6C : Core.BaseMessage
+    public class EpcFilter_6C : BaseMessage
     {
         /// <summary>
         /// Only opType 0x00 carries data: [opType, epcData, epcMask]. Any other opType sends just

@@ -6,7 +6,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
     /// The body is the tag ID followed directly by the mask. No length field is written, so the
     /// reader must infer the split.
     /// </summary>
-    public class IDFilter_6B : Core.BaseMessage
+    public class IDFilter_6B : BaseMessage
     {
         public IDFilter_6B(byte[] tagID, byte[] tagMask)
         {

@@ -25,7 +25,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public LockTag_R6(byte[] antenna, byte[] tagID, MemoryBank tagIDType)
             : this(antenna)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             // The tag ID is selected through the select handler before the lock executes.
@@ -42,7 +42,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
             :
             this(antenna)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             OnExecuting += new EventHandler(selectTag);

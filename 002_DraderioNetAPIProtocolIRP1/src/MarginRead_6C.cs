@@ -27,7 +27,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public MarginRead_6C(byte[] antenna, byte[] accessPwd, MemoryBank memoryBank, uint ptr, byte length, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, accessPwd, memoryBank, ptr, length)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             // The select handler is attached so the tag given by tagID is selected before the
@@ -62,7 +62,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public MarginRead_6C(byte antenna, byte[] accessPwd, MemoryBank memoryBank, uint ptr, byte length, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, accessPwd, memoryBank, ptr, length)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             OnExecuting += new EventHandler(selectTag);

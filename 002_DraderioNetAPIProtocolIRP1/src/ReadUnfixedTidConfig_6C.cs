@@ -22,7 +22,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         {
             get
             {
-                byte[] buff = BaseMessage.Decode.getRxMessageData(this.rxData);
+                byte[] buff = Decode.getRxMessageData(this.rxData);
                 if (buff == null) return null;
 
                 return new ReceivedInfo(buff);

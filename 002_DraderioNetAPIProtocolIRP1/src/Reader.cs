@@ -430,7 +430,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     }
 
                     //返回epc时触发到接口
-                    if (onMessageNotificationReceived != null)
+                    if (onMessageNotificationReceived != null && (!isFilterTags || IsReportingTag(tmsg)))
                     {
                         onMessageNotificationReceived(reader, tmsg);
                     }

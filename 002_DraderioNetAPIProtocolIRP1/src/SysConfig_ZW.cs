@@ -28,7 +28,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         //------------------------------------------------
         // Received Message data
         //------------------------------------------------
-        public SysConfig_800.ReceivedInfo ReceivedMessage
+        public ReceivedInfo ReceivedMessage
         {
             get
             {
@@ -36,7 +36,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                 // Null means no valid reply, so the property returns null instead of a result.
                 if (buff == null) return null;
 
-                return new SysConfig_800.ReceivedInfo(buff);
+                return new ReceivedInfo(buff);
             }
         }
 

@@ -25,7 +25,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public WriteEpc(byte[] antenna, byte[] accessPwd, byte[] epcData, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, accessPwd, epcData)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             OnExecuting += new EventHandler(selectTag);
@@ -70,7 +70,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public WriteEpc(byte antenna, byte[] accessPwd, byte[] epcData, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, accessPwd, epcData)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             OnExecuting += new EventHandler(selectTag);

@@ -25,7 +25,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public WriteTagNoPassWord_6C(byte[] antenna, MemoryBank memoryBank, uint ptr, byte length, byte[] data, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, memoryBank, ptr, length, data)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             // The select handler targets the given tag ID before the write runs.
@@ -58,7 +58,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public WriteTagNoPassWord_6C(byte antenna, MemoryBank memoryBank, uint ptr, byte length, byte[] data, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, memoryBank, ptr, length, data)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             OnExecuting += new EventHandler(selectTag);

@@ -27,7 +27,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public WriteTag_6C(byte[] antenna, byte[] accessPwd, MemoryBank memoryBank, uint ptr, byte length, byte[] data, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, accessPwd, memoryBank, ptr, length, data)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             // With a tag ID, the select handler runs before the command executes, so that the
@@ -64,7 +64,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public WriteTag_6C(byte antenna, byte[] accessPwd, MemoryBank memoryBank, uint ptr, byte length, byte[] data, byte[] tagID, MemoryBank tagIDType)
             : this(antenna, accessPwd, memoryBank, ptr, length, data)
         {
-            receiver = tagID;
+            selectId = tagID;
             this.tagIDType = tagIDType;
 
             OnExecuting += new EventHandler(selectTag);

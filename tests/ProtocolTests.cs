@@ -1,0 +1,95 @@
+using System.Linq;
+using System.Collections.Generic;
+using Draderio.NetAPI.Core;
+using Draderio.NetAPI.Protocol.IRP1;
+using Xunit;
+
+public class ProtocolTests
+{
+    [Fact]
+    public void RegionChannelTable()
+    {
+        var table = new FrequencyTable(FrequencyTable.Name.US_915_928);
+        Assert.Null(table.List[24]);
+        Assert.Equal("915.25", table.List[25]);
+        Assert.Equal("927.25", table.List[49]);
+    }
+
+    [Fact]
+    public void CommandFrames()
+    {
+        byte[] frame = new Gpi_800(0x07).TransmitterData;
+        Assert.Equal(new byte[] { 0x00, 0x02, 0x01, 0x07 }, frame.Take(4).ToArray());
+        Assert.True(CRCClass.ValidateCRC16(frame));
+
+        // A two-byte 0x09xx type counts both type bytes in the length.
+        frame = new FirmwareUpgrading(1, new byte[] { 0xAA }).TransmitterData;
+        Assert.Equal(new byte[] { 0x00, 0x07, 0x09, 0x11, 0x00, 0x00, 0x00, 0x01, 0xAA }, frame.Take(9).ToArray());
+        Assert.True(CRCClass.ValidateCRC16(frame));
+
+        // Serial ports get a 0x55 start byte and 0x55/0x56 escaped as 0x56 0x56 / 0x56 0x57.
+        var escaped = new Gpi_800(0x55) { PortType = "RS232" }.TransmitterData;
+        Assert.Equal(new byte[] { 0x55, 0x00, 0x02, 0x01, 0x56, 0x56 }, escaped.Take(6).ToArray());
+    }
+
+    static List<byte[]> Parse(IProcess decode, byte[] bytes)
+    {
+        List<byte[]> frames;
+        decode.Parse(bytes, out frames);
+        return frames;
+    }
+
+    [Fact]
+    public void ParseSplitsKeepsPartialFramesAndResynchronises()
+    {
+        IProcess decode = new Decode();
+        byte[] a = Frames.Build(0x11, 0, 1, 2, 3), b = Frames.Build(0x0912, 0, 4);
+        var frames = Parse(decode, Frames.Concat(a, b, b.Take(3).ToArray()));
+        Assert.Equal(new[] { a, b }, frames);
+        Assert.Equal(new[] { b }, Parse(decode, b.Skip(3).ToArray()));
+        Assert.Equal(0x0912u, decode.GetMessageID(b));
+
+        // Noise before a frame, and a frame with a bad CRC, are dropped.
+        byte[] bad = (byte[])a.Clone();
+        bad[bad.Length - 1] ^= 0xFF;
+        Assert.Equal(new[] { a, b }, Parse(decode, Frames.Concat(new byte[] { 0xA0, 0xFF }, a, bad, b)));
+    }
+
+    [Fact]
+    public void SerialParseRemovesEscapesAcrossChunks()
+    {
+        IProcess decode = new Decode { PortType = "USB" };
+        byte[] frame = Frames.Build(0x11, 0, 0x55, 0x56);
+        byte[] wire = Decode.formatData(frame);
+        int cut = System.Array.IndexOf(wire, (byte)0x56) + 1;
+        Assert.Empty(Parse(decode, wire.Take(cut).ToArray()));
+        Assert.Equal(new[] { frame }, Parse(decode, wire.Skip(cut).ToArray()));
+    }
+
+    [Fact]
+    public void TagReportTrailersAreStripped()
+    {
+        var reader = new Reader("r1", "TCP", "127.0.0.1:1") { };
+        reader.isRssiEnable = reader.isUtcEnable = reader.isTagCountEnable = true;
+        byte[] epc = { 0xE2, 0x00, 0x00, 0x01 };
+        byte[] data = Frames.Concat(new byte[] { 2 }, epc, new byte[] { 0xFF, 0xC4 }, new byte[] { 0, 0, 0, 0, 0x5F, 0x5E, 0x10, 0 }, new byte[] { 0x01, 0x2C });
+        var report = new RXD_EPC_6C { ReceivedData = Frames.Build(MessageType.msgClass["RXD_EPC_6C"], 0, data) };
+        var tag = new RXD_TagData(reader, report).ReceivedMessage;
+        Assert.Equal("6C", tag.TagType);
+        Assert.Equal(epc, tag.EPC);
+        Assert.Equal(2, tag.Antenna);
+        Assert.Equal(new byte[] { 0xFF, 0xC4 }, tag.RSSI);
+        Assert.Equal(8, tag.RXDTime.Length);
+        Assert.Equal(300, tag.ReadCount);
+    }
+
+    [Fact]
+    public void NonzeroStatusGivesErrorText()
+    {
+        var query = new SysQuery_500(1, 2) { ReceivedData = Frames.Build(0x11, 0x02, 0) };
+        Assert.Equal(2, query.StatusCode);
+        Assert.Equal("Invalid parameter", query.ErrInfo);
+        query.ReceivedData = Frames.Build(0x11, 0x7E, 0);
+        Assert.Equal("7E", query.ErrInfo);
+    }
+}
