@@ -173,7 +173,8 @@ namespace Draderio.NetAPI.Protocol.IRP1
             base.OnMessageNotificationReceived += Reader_OnMessageNotificationReceived;
 
             // Columns for duplicate filtering. Each value is stored and read back as text, so
-            // Count and ReadTime are parsed on each use.
+            // Count and ReadTime are parsed on each use; ReadTime is kept in the round-trip format
+            // so its milliseconds survive.
             myDt.Columns.Add("EPC");
             myDt.Columns.Add("TID");
             myDt.Columns.Add("Count");
@@ -323,7 +324,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                             // ReadTime is refreshed on every repeat, including ones outside the
                             // interval, so the interval is always measured from the most recent
                             // read and not from the first.
-                            dr1["ReadTime"] = DateTime.Now;
+                            dr1["ReadTime"] = DateTime.Now.ToString("o");
                             // Once Count has reached the threshold, every later read of the same
                             // tag returns true. The first matching row decides the result, because
                             // the loop either returns or breaks here.
@@ -348,7 +349,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                         // threshold of 2 or more a tag is reported only from its second qualifying
                         // read.
                         dr["Count"] = 1;
-                        dr["ReadTime"] = DateTime.Now;
+                        dr["ReadTime"] = DateTime.Now.ToString("o");
                         myDt.Rows.Add(dr);
                     }
                 }
