@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Linq;
 using System.Threading;
 using Draderio.NetAPI.Core;
@@ -19,12 +24,17 @@ public class ReaderJobTests : IDisposable
 
     Reader Connect(params string[] args)
     {
-        sim = new Simulator(args.Concat(new[] { "--port", "0" }).ToArray());
-        sim.Printed += line => { lock (lines) lines.Add(line); };
-        sim.Start();
+        StartSimulator(args.Concat(new[] { "--port", "0" }).ToArray());
         reader = new Reader("sim", "TCP", "127.0.0.1:" + sim.Port);
         Assert.True(reader.Connect());
         return reader;
+    }
+
+    void StartSimulator(params string[] args)
+    {
+        sim = new Simulator(args);
+        sim.Printed += line => { lock (lines) lines.Add(line); };
+        sim.Start();
     }
 
     string[] Received(string name)
@@ -42,6 +52,96 @@ public class ReaderJobTests : IDisposable
     {
         if (reader != null) reader.Disconnect();
         sim.Stop();
+        if (socat != null) socat.Kill();
+    }
+
+    Process socat;
+
+    [Fact]
+    public void SerialPseudoTerminalKeepsEscapedBytes()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            socat = Process.Start("socat", string.Format("pty,raw,echo=0,link={0}/sim pty,raw,echo=0,link={0}/app", dir));
+        }
+        catch (Win32Exception)
+        {
+            return; // no socat on this machine
+        }
+        Assert.True(WaitFor(() => File.Exists(dir + "/sim") && File.Exists(dir + "/app")));
+        StartSimulator("--serial", dir + "/sim,115200", "--model", "RF-SERIAL");
+        reader = new Reader("serial", "RS232", dir + "/app,115200");
+        Assert.True(reader.Connect());
+        Assert.Equal("RF-SERIAL", reader.ModelNumber);
+        Assert.True(reader.Send(new SysConfig_500(0x05, 3, new byte[] { 0x55, 0x56, 0x57 })));
+        var query = new SysQuery_500(0x05, 3);
+        Assert.True(reader.Send(query));
+        Assert.Equal(new byte[] { 0x55, 0x56, 0x57 }, query.ReceivedMessage.QueryData);
+    }
+
+    class CallerPort : IPort
+    {
+        readonly TcpClient client = new TcpClient();
+        readonly int port;
+
+        public CallerPort(int port) { this.port = port; }
+        public string PortType { get { return "TCP"; } }
+        public bool Open() { client.Connect("127.0.0.1", port); return true; }
+        public void Close() { client.Close(); }
+        public bool Send(byte[] data) { client.GetStream().Write(data, 0, data.Length); return true; }
+        public int Receive(byte[] buffer) { return client.GetStream().Read(buffer, 0, buffer.Length); }
+    }
+
+    [Fact]
+    public void CallersPortAndAcceptedSocket()
+    {
+        StartSimulator("--port", "0", "--model", "RF-PORT");
+        var viaPort = new Reader("port", new CallerPort(sim.Port));
+        Assert.True(viaPort.Connect());
+        Assert.Equal("RF-PORT", viaPort.ModelNumber);
+        viaPort.Disconnect();
+        sim.Stop();
+
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        StartSimulator("--connect", "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port, "--model", "RF-DIAL");
+        reader = new Reader(listener.AcceptSocket());
+        listener.Stop();
+        Assert.True(reader.Connect());
+        Assert.Equal("RF-DIAL", reader.ModelNumber);
+    }
+
+    [Fact]
+    public void FirmwareGoesOutInPacketsThenReset()
+    {
+        Connect();
+        string file = Path.GetTempFileName();
+        File.WriteAllBytes(file, new byte[300]);
+        Assert.True(reader.Send(new FirmwareUpgrade_800(file)));
+        Assert.True(WaitFor(() => Received("ResetReader_800").Length == 1));
+        lock (lines)
+            Assert.Equal(new[] { "packet 1, 128 bytes, ok, total 128 bytes", "packet 2, 128 bytes, ok, total 256 bytes", "packet 3, 44 bytes, ok, total 300 bytes" },
+                lines.Where(l => l.StartsWith("packet")));
+    }
+
+    [Fact]
+    public void FailingPacketOrBadArm9NameStopsTheUpgrade()
+    {
+        Connect("--fail-packet", "2");
+        string file = Path.GetTempFileName();
+        File.WriteAllBytes(file, new byte[300]);
+        var upgrade = new FirmwareUpgrade_800(file);
+        Assert.False(reader.Send(upgrade));
+        Assert.Equal(9, upgrade.StatusCode);
+        Assert.Equal(3, lines.Count(l => l.StartsWith("packet 2, 128 bytes, failed")));
+        Assert.Empty(Received("ResetReader_800"));
+
+        lock (lines) lines.Clear();
+        Assert.False(reader.Send(new FirmwareUpgrade_ARM9(file)));
+        Assert.Empty(Received("FirmwareUpgrade_ARM9"));
+        Assert.Empty(Received("FirmwareUpgrading_ARM9"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.IO.Ports;
 using System.Net.Sockets;
 
@@ -64,6 +65,7 @@ namespace Draderio.NetAPI.Core
     {
         private readonly string portType;
         private readonly SerialPort port;
+        private Stream stream;
 
         public ComPort(string portType, string connStr)
         {
@@ -79,24 +81,36 @@ namespace Draderio.NetAPI.Core
 
         public bool Open()
         {
-            port.Open();
-            return port.IsOpen;
+            try
+            {
+                port.Open();
+                stream = port.BaseStream;
+            }
+            catch (IOException)
+            {
+                // Mono cannot set the modem lines of a pseudo-terminal, so such a device is
+                // opened as a plain file.
+                stream = new FileStream(port.PortName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+            }
+            return true;
         }
 
         public void Close()
         {
+            stream.Close();
             port.Close();
         }
 
         public bool Send(byte[] data)
         {
-            port.Write(data, 0, data.Length);
+            stream.Write(data, 0, data.Length);
+            stream.Flush();
             return true;
         }
 
         public int Receive(byte[] buffer)
         {
-            return port.Read(buffer, 0, buffer.Length);
+            return stream.Read(buffer, 0, buffer.Length);
         }
     }
 }

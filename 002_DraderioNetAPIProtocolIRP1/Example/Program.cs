@@ -7,7 +7,8 @@ namespace Example
 {
     /// <summary>
     /// Connects a Reader, prints what it probed, sends one query and one configuration, then reads
-    /// tags for a few seconds. Usage: Example PORTTYPE CONNSTR, e.g. Example TCP 127.0.0.1:5084.
+    /// tags for a few seconds, or upgrades the firmware instead. Usage: Example PORTTYPE CONNSTR
+    /// [--upgrade FILE [--arm9]], e.g. Example TCP 127.0.0.1:5084.
     /// </summary>
     static class Program
     {
@@ -15,7 +16,7 @@ namespace Example
         {
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: Example TCP HOST:PORT | RS232 DEVICE,BAUD | USB DEVICE,BAUD");
+                Console.WriteLine("usage: Example TCP HOST:PORT | RS232 DEVICE,BAUD | USB DEVICE,BAUD [--upgrade FILE [--arm9]]");
                 return 2;
             }
 
@@ -36,9 +37,20 @@ namespace Example
             ok = reader.Send(power);
             Print("PowerParamConfig_500", ok, power, power.ReceivedMessage == null ? null : power.ReceivedMessage.QueryData);
 
-            // Without waiting for a reply the tag reports go to OnNotification.
-            reader.Send(new ReadTag(0x01, false) { IsReturn = false });
-            Thread.Sleep(3000);
+            int upgrade = Array.IndexOf(args, "--upgrade");
+            if (upgrade > 0)
+            {
+                // The ARM9 file name must match XC-…svnNNN_upg.
+                BaseMessage firmware = Array.IndexOf(args, "--arm9") > 0 ? (BaseMessage)new FirmwareUpgrade_ARM9(args[upgrade + 1]) : new FirmwareUpgrade_800(args[upgrade + 1]);
+                ok = reader.Send(firmware);
+                Print(firmware.MsgType, ok, firmware, null);
+            }
+            else
+            {
+                // Without waiting for a reply the tag reports go to OnNotification.
+                reader.Send(new ReadTag(0x01, false) { IsReturn = false });
+                Thread.Sleep(3000);
+            }
             reader.Disconnect();
             return 0;
         }
