@@ -2,6 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Draderio.NetAPI.Core;
 using Draderio.NetAPI.Protocol.IRP1;
+using ReaderSimulator;
 using Xunit;
 
 public class ProtocolTests
@@ -43,8 +44,8 @@ public class ProtocolTests
     public void ParseSplitsKeepsPartialFramesAndResynchronises()
     {
         IProcess decode = new Decode();
-        byte[] a = Frames.Build(0x11, 0, 1, 2, 3), b = Frames.Build(0x0912, 0, 4);
-        var frames = Parse(decode, Frames.Concat(a, b, b.Take(3).ToArray()));
+        byte[] a = Simulator.Frame(0x11, 0, new byte[] { 1, 2, 3 }), b = Simulator.Frame(0x0912, 0, new byte[] { 4 });
+        var frames = Parse(decode, a.Concat(b).Concat(b.Take(3)).ToArray());
         Assert.Equal(new[] { a, b }, frames);
         Assert.Equal(new[] { b }, Parse(decode, b.Skip(3).ToArray()));
         Assert.Equal(0x0912u, decode.GetMessageID(b));
@@ -52,14 +53,14 @@ public class ProtocolTests
         // Noise before a frame, and a frame with a bad CRC, are dropped.
         byte[] bad = (byte[])a.Clone();
         bad[bad.Length - 1] ^= 0xFF;
-        Assert.Equal(new[] { a, b }, Parse(decode, Frames.Concat(new byte[] { 0xA0, 0xFF }, a, bad, b)));
+        Assert.Equal(new[] { a, b }, Parse(decode, new byte[] { 0xA0, 0xFF }.Concat(a).Concat(bad).Concat(b).ToArray()));
     }
 
     [Fact]
     public void SerialParseRemovesEscapesAcrossChunks()
     {
         IProcess decode = new Decode { PortType = "USB" };
-        byte[] frame = Frames.Build(0x11, 0, 0x55, 0x56);
+        byte[] frame = Simulator.Frame(0x11, 0, new byte[] { 0x55, 0x56 });
         byte[] wire = Decode.formatData(frame);
         int cut = System.Array.IndexOf(wire, (byte)0x56) + 1;
         Assert.Empty(Parse(decode, wire.Take(cut).ToArray()));
@@ -72,8 +73,8 @@ public class ProtocolTests
         var reader = new Reader("r1", "TCP", "127.0.0.1:1") { };
         reader.isRssiEnable = reader.isUtcEnable = reader.isTagCountEnable = true;
         byte[] epc = { 0xE2, 0x00, 0x00, 0x01 };
-        byte[] data = Frames.Concat(new byte[] { 2 }, epc, new byte[] { 0xFF, 0xC4 }, new byte[] { 0, 0, 0, 0, 0x5F, 0x5E, 0x10, 0 }, new byte[] { 0x01, 0x2C });
-        var report = new RXD_EPC_6C { ReceivedData = Frames.Build(MessageType.msgClass["RXD_EPC_6C"], 0, data) };
+        byte[] data = new byte[] { 2 }.Concat(epc).Concat(new byte[] { 0xFF, 0xC4, 0, 0, 0, 0, 0x5F, 0x5E, 0x10, 0, 0x01, 0x2C }).ToArray();
+        var report = new RXD_EPC_6C { ReceivedData = Simulator.Frame(MessageType.msgClass["RXD_EPC_6C"], 0, data) };
         var tag = new RXD_TagData(reader, report).ReceivedMessage;
         Assert.Equal("6C", tag.TagType);
         Assert.Equal(epc, tag.EPC);
@@ -86,10 +87,10 @@ public class ProtocolTests
     [Fact]
     public void NonzeroStatusGivesErrorText()
     {
-        var query = new SysQuery_500(1, 2) { ReceivedData = Frames.Build(0x11, 0x02, 0) };
+        var query = new SysQuery_500(1, 2) { ReceivedData = Simulator.Frame(0x11, 0x02, new byte[1]) };
         Assert.Equal(2, query.StatusCode);
         Assert.Equal("Invalid parameter", query.ErrInfo);
-        query.ReceivedData = Frames.Build(0x11, 0x7E, 0);
+        query.ReceivedData = Simulator.Frame(0x11, 0x7E, new byte[1]);
         Assert.Equal("7E", query.ErrInfo);
     }
 }
