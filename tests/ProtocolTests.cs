@@ -75,13 +75,38 @@ public class ProtocolTests
         byte[] epc = { 0xE2, 0x00, 0x00, 0x01 };
         byte[] data = new byte[] { 2 }.Concat(epc).Concat(new byte[] { 0xFF, 0xC4, 0, 0, 0, 0, 0x5F, 0x5E, 0x10, 0, 0x01, 0x2C }).ToArray();
         var report = new RXD_EPC_6C { ReceivedData = Simulator.Frame(MessageType.msgClass["RXD_EPC_6C"], 0, data) };
-        var tag = new RXD_TagData(reader, report).ReceivedMessage;
+        var notification = new RXD_TagData(reader, report);
+        Assert.NotSame(notification, notification.Clone());
+        Assert.Equal(report.ReceivedData, notification.ReceivedData);
+        var tag = notification.ReceivedMessage;
         Assert.Equal("6C", tag.TagType);
         Assert.Equal(epc, tag.EPC);
         Assert.Equal(2, tag.Antenna);
         Assert.Equal(new byte[] { 0xFF, 0xC4 }, tag.RSSI);
         Assert.Equal(8, tag.RXDTime.Length);
         Assert.Equal(300, tag.ReadCount);
+    }
+
+    static byte[] Body(BaseMessage msg)
+    {
+        byte[] frame = msg.TransmitterData;
+        return frame.Skip(3).Take(frame.Length - 5).ToArray();
+    }
+
+    [Fact]
+    public void EveryAntennaComesBeforeTheRestOfTheBody()
+    {
+        byte[] antennas = { 1, 2, 3 }, pwd = { 0xA1, 0xA2, 0xA3, 0xA4 }, data = { 0x12, 0x34 };
+        var pairs = new[]
+        {
+            new BaseMessage[] { new WriteTag_6C(1, pwd, MemoryBank.User, 2, 1, data), new WriteTag_6C(antennas, pwd, MemoryBank.User, 2, 1, data) },
+            new BaseMessage[] { new WriteTagNoPassWord_6C(1, MemoryBank.User, 2, 1, data), new WriteTagNoPassWord_6C(antennas, MemoryBank.User, 2, 1, data) },
+            new BaseMessage[] { new MarginRead_6C(1, pwd, MemoryBank.User, 2, 1), new MarginRead_6C(antennas, pwd, MemoryBank.User, 2, 1) },
+            new BaseMessage[] { new WriteEpc(1, pwd, data), new WriteEpc(antennas, pwd, data) },
+            new BaseMessage[] { new WriteEpc(1, pwd, data, 2), new WriteEpc(antennas, pwd, data, 2) },
+        };
+        foreach (var pair in pairs)
+            Assert.Equal(antennas.Concat(Body(pair[0]).Skip(1)), Body(pair[1]));
     }
 
     [Fact]

@@ -152,6 +152,12 @@ public class ReaderJobTests : IDisposable
         Assert.True(reader.IsRssiEnable);
         Assert.False(reader.IsUtcEnable);
         Assert.True(reader.IsTagCountEnable);
+
+        // A reader that does not answer 0x91 and gives no data for 0x20 / 0x21.
+        reader.Disconnect();
+        sim.Stop();
+        Connect("--model", "");
+        Assert.Equal("XC-RF", reader.ModelNumber);
     }
 
     [Fact]
@@ -162,6 +168,12 @@ public class ReaderJobTests : IDisposable
         var query = new SysQuery_500(0x05, 2);
         Assert.True(reader.Send(query));
         Assert.Equal(new byte[] { 0xAB, 0xCD }, query.ReceivedMessage.QueryData);
+        Assert.NotSame(query, query.Clone());
+        Assert.Equal(new byte[] { 0xAB, 0xCD }, query.ReceivedMessage.QueryData);
+
+        var tagConfig = new ReadTagConfig_6C(0x01, new byte[] { 0x05 });
+        Assert.True(reader.Send(tagConfig));
+        Assert.Equal(new byte[] { 0x05 }, tagConfig.ReceivedMessage.InfoParam);
 
         var power = new PowerParamConfig_500(0x01, new byte[] { 0x00, 0x1E });
         Assert.False(reader.Send(power));
@@ -239,7 +251,11 @@ public class ReaderJobTests : IDisposable
     public void UnaskedMessagesAreAnswered()
     {
         Connect("--keepalive", "1", "--pc-time", "--tid-report", "--tags", Epc1);
+        reader.OnMessageNotificationReceived += (r, msg) => { if (msg is RXD_TagData) ((RXD_TagData)msg).ReceivedMessage.ToString(); };
         Assert.True(WaitFor(() => Received("Keepalive").Length > 0 && Received("PcSendTime_500").Length > 0 && Received("RXD_TID_6C_2").Length > 0));
+        // A listener that reads the report does not acknowledge it again.
+        Thread.Sleep(200);
+        Assert.Single(Received("RXD_TID_6C_2"));
         // Keepalive: sequence 1 and the time; PC time: reader ID and four time bytes; TID: reader ID and data number.
         Assert.Matches("RX 0x6B Keepalive 00000001[0-9A-F]{16}$", Received("Keepalive")[0]);
         Assert.Matches("RX 0x1D PcSendTime_500 00000001[0-9A-F]{8}$", Received("PcSendTime_500")[0]);

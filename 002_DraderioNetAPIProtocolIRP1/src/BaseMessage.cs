@@ -441,7 +441,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         /// Clone this
         /// </summary>
         /// <returns>IMessageNotification</returns>
-        public IMessageNotification Clone() { this.statusCode = -1; this.rxData = null; return this;}
+        public IMessageNotification Clone() { return (IMessageNotification)this.MemberwiseClone(); }
         #endregion
 
         public ReceivedInfo ReceivedMessage { get { return null; } }
@@ -461,7 +461,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                 if (sC != 0)
                 {
                     this.statusCode = sC;
-                    string ec = this.StatusCode.ToString("X2");
+                    string ec = sC.ToString("X2");
                     if (ErrInfoList.ErrDictionary.ContainsKey(ec))
                         errInfo = ErrInfoList.ErrDictionary[ec].ErrMsg;
                     else
@@ -485,7 +485,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                 if (sC != 0)
                 {
                     this.statusCode = sC;
-                    string ec = this.StatusCode.ToString("X2");
+                    string ec = sC.ToString("X2");
                     if (ErrInfoList.ErrDictionary.ContainsKey(ec))
                         errInfo = ErrInfoList.ErrDictionary[ec].ErrMsg;
                     else

@@ -219,7 +219,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
         /// Clone this
         /// </summary>
         /// <returns>IMessageNotification</returns>
-        public IMessageNotification Clone() { this.statusCode = -1; this.rxData = null; return this; }
+        public IMessageNotification Clone() { return (IMessageNotification)this.MemberwiseClone(); }
         #endregion
 
         public ReceivedInfo ReceivedMessage { get { return null; } }

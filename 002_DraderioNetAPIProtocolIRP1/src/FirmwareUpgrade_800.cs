@@ -93,6 +93,7 @@ namespace Draderio.NetAPI.Protocol.IRP1 {
             }
             catch (FileNotFoundException ex) {
                 Console.WriteLine(ex.Message);
+                throw;
             }
         }
     }

@@ -13,13 +13,13 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public MarginRead_6C(byte[] antenna, byte[] accessPwd, MemoryBank memoryBank, uint ptr, byte length)
             : this(antenna[0], accessPwd, memoryBank, ptr, length)
         {
-            // The multi-antenna layout matches the one in WriteTag_6C: the body continues from
-            // offset 2, whatever the antenna count.
+            // The multi-antenna layout matches the one in WriteTag_6C: the body continues after
+            // the antenna bytes.
             if (antenna.Length > 1)
             {
                 byte[] msgBodytmp = new byte[antenna.Length - 1 + msgBody.Length];
                 Array.Copy(antenna, 0, msgBodytmp, 0, antenna.Length);
-                Array.Copy(msgBody, 1, msgBodytmp, 2, msgBody.Length - 1);
+                Array.Copy(msgBody, 1, msgBodytmp, antenna.Length, msgBody.Length - 1);
                 msgBody = msgBodytmp;
             }
         }

@@ -12,6 +12,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
     {
         Reader reader;
         IMessageNotification msg;
+        ReceivedInfo received;
 
         public RXD_TagData(Reader reader, IMessageNotification msg)
         {
@@ -23,14 +24,14 @@ namespace Draderio.NetAPI.Protocol.IRP1
         }
 
         /// <summary>
-        /// Each read builds a new ReceivedInfo, so a reply message handled in its constructor is
-        /// sent again on every read.
+        /// Built on the first read and kept, so a reply message handled in its constructor is sent
+        /// once.
         /// </summary>
         public ReceivedInfo ReceivedMessage
         {
             get
             {
-                return new ReceivedInfo(reader, msg);
+                return received ?? (received = new ReceivedInfo(reader, msg));
             }
         }
 

@@ -67,9 +67,9 @@ namespace Draderio.NetAPI.Protocol.IRP1
             {
                 get
                 {
-                    // The parameter is extracted only when the reply has 3 or more bytes. A 2-byte
-                    // reply gives null, or the array cached earlier.
-                    if (this.buff != null && this.buff.Length >= 3)
+                    // The parameter is every byte after the type; a reply of the type alone gives
+                    // null, or the array cached earlier.
+                    if (this.buff != null && this.buff.Length >= 2)
                     {
                         this.infoParam = new byte[this.buff.Length - 1];
                         Array.Copy(this.buff, 1, this.infoParam, 0, this.infoParam.Length);

@@ -518,10 +518,9 @@ namespace Draderio.NetAPI.Protocol.IRP1
                                     if (msg.ReceivedMessage != null && msg.ReceivedMessage.QueryData.Length > 0)
                                         _model = System.Text.Encoding.ASCII.GetString(msg.ReceivedMessage.QueryData, 0, msg.ReceivedMessage.QueryData.Length);
 
-                                    // Drops the last character of the reply before digits are
-                                    // extracted. This assumes a non-empty reply, because an empty
-                                    // _model would make Substring throw.
-                                    _model = _model.Substring(0, _model.Length - 1);
+                                    // Drops the last character of the reply, if any, before digits
+                                    // are extracted.
+                                    if (_model.Length > 0) _model = _model.Substring(0, _model.Length - 1);
                                     //获取数字字符
                                     string model = _model;
                                     string reg = "";

@@ -23,14 +23,12 @@ namespace Draderio.NetAPI.Protocol.IRP1
         /// <summary>
         /// 设备返回报文
         /// </summary>
-        public DataSentTime_500.ReceivedInfo ReceivedMessage
+        public ReceivedInfo ReceivedMessage
         {
             get
             {
                 byte[] buff = Decode.getRxMessageData(rxData);
-                // The reply is parsed with DataSentTime_500's format, not this class's own
-                // ReceivedInfo.
-                return buff != null ? new DataSentTime_500.ReceivedInfo(buff) : null;
+                return buff != null ? new ReceivedInfo(buff) : null;
             }
         }
 

@@ -17,7 +17,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
             {
                 byte[] msgBodytmp = new byte[antenna.Length - 1 + msgBody.Length];
                 Array.Copy(antenna, 0, msgBodytmp, 0, antenna.Length);
-                Array.Copy(msgBody, 1, msgBodytmp, 2, msgBody.Length - 1);
+                Array.Copy(msgBody, 1, msgBodytmp, antenna.Length, msgBody.Length - 1);
                 msgBody = msgBodytmp;
             }
         }
@@ -38,7 +38,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
             {
                 byte[] msgBodytmp = new byte[antenna.Length - 1 + msgBody.Length];
                 Array.Copy(antenna, 0, msgBodytmp, 0, antenna.Length);
-                Array.Copy(msgBody, 1, msgBodytmp, 2, msgBody.Length - 1);
+                Array.Copy(msgBody, 1, msgBodytmp, antenna.Length, msgBody.Length - 1);
                 msgBody = msgBodytmp;
             }
         }

@@ -12,12 +12,12 @@ namespace Draderio.NetAPI.Protocol.IRP1
         public WriteTagNoPassWord_6C(byte[] antenna, MemoryBank memoryBank, uint ptr, byte length, byte[] data)
             : this(antenna[0], memoryBank, ptr, length, data)
         {
-            // Multi-antenna bodies continue from offset 2, as in the other 6C commands.
+            // Multi-antenna bodies continue after the antenna bytes, as in the other 6C commands.
             if (antenna.Length > 1)
             {
                 byte[] msgBodytmp = new byte[antenna.Length - 1 + msgBody.Length];
                 Array.Copy(antenna, 0, msgBodytmp, 0, antenna.Length);
-                Array.Copy(msgBody, 1, msgBodytmp, 2, msgBody.Length - 1);
+                Array.Copy(msgBody, 1, msgBodytmp, antenna.Length, msgBody.Length - 1);
                 msgBody = msgBodytmp;
             }
         }

@@ -13,13 +13,12 @@ namespace Draderio.NetAPI.Protocol.IRP1
             : this(antenna[0], accessPwd, memoryBank, ptr, length, data)
         {
             // With several antennas, all antenna bytes come first and the rest of the body follows
-            // from offset 2, overwriting the second antenna byte; so only two antennas give an
-            // intact body.
+            // them.
             if (antenna.Length > 1)
             {
                 byte[] msgBodytmp = new byte[antenna.Length - 1 + msgBody.Length];
                 Array.Copy(antenna, 0, msgBodytmp, 0, antenna.Length);
-                Array.Copy(msgBody, 1, msgBodytmp, 2, msgBody.Length - 1);
+                Array.Copy(msgBody, 1, msgBodytmp, antenna.Length, msgBody.Length - 1);
                 msgBody = msgBodytmp;
             }
         }
