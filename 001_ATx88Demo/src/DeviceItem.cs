@@ -245,11 +245,10 @@ namespace ATx88Demo
         }
 
         /// <summary>
-        /// The hash is per instance, so two items that compare equal usually hash differently and
-        /// are not found as duplicates in hash-based collections.
+        /// Built from the fields that Equals always compares (not MAC), so equal items hash alike.
         /// </summary>
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return DeviceType.GetHashCode() ^ (DeviceName ?? "").GetHashCode() ^ (Address ?? "").GetHashCode();
         }
 
         public override string ToString()

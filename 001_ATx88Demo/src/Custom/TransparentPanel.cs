@@ -12,6 +12,7 @@ namespace ATx88Demo.Custom
             get { return m_Image; }
             set
             {
+                if (m_Image != null) ImageAnimator.StopAnimate(m_Image, new EventHandler(this.OnFrameChanged));
                 m_Image = value;
                 if (m_Image != null)
                 {
@@ -77,11 +78,15 @@ namespace ATx88Demo.Custom
                 mattr.SetColorKey(m_MaskColor, m_MaskColor);
 
                 e.Graphics.DrawImage(mask, r, 0, 0, m_Image.Width, m_Image.Height, GraphicsUnit.Pixel, mattr);
+                mattr.Dispose();
+                maskGraphic.Dispose();
+                mask.Dispose();
             }
         }
 
         protected override void OnResize(System.EventArgs eventargs)
         {
+            base.OnResize(eventargs);
             // With no background painted, the parent must redraw the old area or stale pixels
             // remain.
             if (this.Parent == null) return;
@@ -93,6 +98,12 @@ namespace ATx88Demo.Custom
         private void OnFrameChanged(object sender, EventArgs e)
         {
             this.Invalidate();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Image = null;
+            base.Dispose(disposing);
         }
 
     }
