@@ -1,5 +1,5 @@
 // Stand-in for the reader SDK com.draderio.lib (not available here). It holds only the members
-// that 001_ATx88Demo/src calls; readers are devices and are not rebuilt: they keep their transport.
+// that ATx88Demo/src calls; readers are devices and are not rebuilt: they keep their transport.
 using System;
 using com.draderio.lib.transport;
 using com.draderio.lib.types;
