@@ -85,25 +85,25 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     if (is56)
                     {
                         is56 = false;
-                        if (buff[0] == (byte)86) { blist.Add((byte)85); i = 1; }
-                        else if (buff[0] == (byte)87) { blist.Add((byte)86); i = 1; }
+                        if (buff[0] == 0x56) { blist.Add(0x55); i = 1; }
+                        else if (buff[0] == 0x57) { blist.Add(0x56); i = 1; }
                     }
                     for (int j = i; j < buff.Length; j++)
                     {
-                        if (buff[j] == (byte)85) continue;
+                        if (buff[j] == 0x55) continue;
 
-                        if (buff[j] == (byte)86)
+                        if (buff[j] == 0x56)
                         {
                             if (j + 1 < buff.Length)
                             {
-                                if (buff[j + 1] == (byte)86)
+                                if (buff[j + 1] == 0x56)
                                 {
-                                    blist.Add((byte)85);
+                                    blist.Add(0x55);
                                     j++; continue;
                                 }
-                                else if (buff[j + 1] == (byte)87)
+                                else if (buff[j + 1] == 0x57)
                                 {
-                                    blist.Add((byte)86);
+                                    blist.Add(0x56);
                                     j++; continue;
                                 }
                             }
@@ -144,7 +144,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
             {
                 // Bytes above 5 cannot be a length high byte here, so they are skipped as noise
                 // until a candidate frame start.
-                if (bf[index] > (byte)5)
+                if (bf[index] > 5)
                 {
                     index++;
                 }
@@ -153,9 +153,9 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     //get message Length
                     if (index <= (bf.Length - 5))
                     {
-                        msgLen = Convert.ToInt32(bf[index + 1]);
+                        msgLen = bf[index + 1];
                         if (bf[index] > 0) 
-                            msgLen = (Convert.ToInt32(bf[index]) << 8) + Convert.ToInt32((bf[index + 1]));
+                            msgLen = (bf[index] << 8) + bf[index + 1];
                     }
                     else//检查剩余的buffer中是否有可能是完整的数据，如果没有可能是完整的数据，将剩余的数据留到下次解析时使用。。
                     {
@@ -193,11 +193,11 @@ namespace Draderio.NetAPI.Protocol.IRP1
                             bool validMsg = false;
                             for (int i = index + 1; i < (4 + msgLen + index); i++)
                             {
-                                if (bf[i] > (byte)5)
+                                if (bf[i] > 5)
                                     continue;
                                 else
                                 {
-                                    if (((i + 1) < (4 + msgLen + index)) && bf[i] == (byte)0 && bf[i + 1] == (byte)0)
+                                    if (((i + 1) < (4 + msgLen + index)) && bf[i] == 0 && bf[i + 1] == 0)
                                         continue;
 
                                     validMsg = true;
@@ -226,16 +226,16 @@ namespace Draderio.NetAPI.Protocol.IRP1
                             bool bFM = false;
                             for (int i = 1; i < recvbuff.Length; i++)
                             {
-                                if (recvbuff[i] > (byte)5)
+                                if (recvbuff[i] > 5)
                                     continue;
                                 else
                                 {
                                     int iTemp = 0;
                                     if (i <= (recvbuff.Length - 5))
                                     {
-                                        iTemp = Convert.ToInt32(recvbuff[i + 1]);
+                                        iTemp = recvbuff[i + 1];
                                         if (recvbuff[i] > 0)
-                                            iTemp = (Convert.ToInt32(recvbuff[i]) << 8) + Convert.ToInt32((recvbuff[i + 1]));
+                                            iTemp = (recvbuff[i] << 8) + recvbuff[i + 1];
                                     }
 
                                     if (iTemp != 0 && (iTemp + 4) <= (recvbuff.Length - i))
@@ -300,7 +300,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
             // a one-byte longer header, which starts the data at 5 instead of 4.
             if (msg == null||msg.Length<=6) return null;//解码出现意外可能是出现脏数据
             byte[] buff=null;
-            if (msg[2] == (byte)0x09)
+            if (msg[2] == 0x09)
             {
                 if (msg.Length <= 7) return null;
                 buff = new byte[msg.Length - 7];
@@ -326,27 +326,27 @@ namespace Draderio.NetAPI.Protocol.IRP1
             int i = buff.Length;
             foreach (byte b in buff)
 		    {
-                if (b == (byte)0x55 || b == (byte)0x56) i++;
+                if (b == 0x55 || b == 0x56) i++;
 		    } 
 
             byte[] newBuff = new byte[i+1];
-            newBuff[0] = (byte)0x55;
+            newBuff[0] = 0x55;
             if (i > buff.Length)
             {
                 i = 1;
                 foreach (byte b in buff)
                 {
-                    if (b == (byte)0x55)
+                    if (b == 0x55)
                     {
-                        newBuff[i] = (byte)0x56;
+                        newBuff[i] = 0x56;
                         i++;
-                        newBuff[i] = (byte)0x56;
+                        newBuff[i] = 0x56;
                     }
-                    else if (b == (byte)0x56)
+                    else if (b == 0x56)
                     {
-                        newBuff[i] = (byte)0x56;
+                        newBuff[i] = 0x56;
                         i++;
-                        newBuff[i] = (byte)0x57;
+                        newBuff[i] = 0x57;
                     }
                     else
                     {
@@ -376,9 +376,9 @@ namespace Draderio.NetAPI.Protocol.IRP1
             // byte is copied at the end.
             for (int i = 0; i < buff.Length - 1; i++)
             {
-                if (buff[i] == (byte)0x56)
+                if (buff[i] == 0x56)
                 {
-                    if (buff[i + 1] == (byte)0x56 || buff[i + 1] == (byte)0x57)
+                    if (buff[i + 1] == 0x56 || buff[i + 1] == 0x57)
                     {
                         j++;
                         i++;
@@ -391,15 +391,15 @@ namespace Draderio.NetAPI.Protocol.IRP1
             j = 0;
             for (int i = 0; i < buff.Length - 1; i++)
             {
-                if (buff[i] == (byte)0x56)
+                if (buff[i] == 0x56)
                 {
-                    if (buff[i + 1] == (byte)0x56)
+                    if (buff[i + 1] == 0x56)
                     {
-                        newBuff[j] = (byte)0x55;
+                        newBuff[j] = 0x55;
                     }
-                    else if (buff[i + 1] == (byte)0x57)
+                    else if (buff[i + 1] == 0x57)
                     {
-                        newBuff[j] = (byte)0x56;
+                        newBuff[j] = 0x56;
                     }
                     i++;
                 }

@@ -37,7 +37,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
             // The value must parse as a UInt32 in the source base, so negative or overlong input
             // throws.
             uint spirit = Convert.ToUInt32(value, fromBase);
-            return Convert.ToString((Int64)spirit, toBase);
+            return Convert.ToString(spirit, toBase);
         }
     }
 }

@@ -413,12 +413,11 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     case "Keepalive":
                         // The keepalive reply carries UTC seconds since 1970, then the current
                         // millisecond times 1000, each in four big-endian bytes.
-                        TimeZone localZone = TimeZone.CurrentTimeZone;
                         DateTime currentDate = DateTime.Now.ToUniversalTime();
                         DateTime Date = new DateTime(1970, 1, 1, 0, 0, 0);
                         TimeSpan span = currentDate.Subtract(Date);
                         int test = (int)span.TotalSeconds;
-                        int milisec1 = ((int)DateTime.Now.Millisecond * 1000);
+                        int milisec1 = DateTime.Now.Millisecond * 1000;
                         byte[] keep_time = new byte[8];
                         keep_time[0] = (byte)(test >> 24 & 0xFF);
                         keep_time[1] = (byte)(test >> 16 & 0xFF);

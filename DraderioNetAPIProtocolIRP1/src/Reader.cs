@@ -480,7 +480,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     //读写器发送帧：A0 04 01 91 80 8B  接收帧：A0 09 01 91 00 58 43 2D 52 46 38 30 32 EA
                     //型号为XC-RT161时无此数据返回，请注意！
                     string _model = "";
-                    SysQuery_800 msg = new SysQuery_800((byte)0x91);
+                    SysQuery_800 msg = new SysQuery_800(0x91);
                     // Query 0x91 is tried first. If it gets no answer within 500 ms, the 0x20 and
                     // 0x21 queries follow as fallbacks.
                     if (base.Send(msg, 500))
@@ -493,7 +493,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     else
                     {
                         //读写器发送帧：A0 03 01 20 BD  接受帧：A0 0F 01 00 00 00 52 31 35 30 31 30 2D 32 36 38 38 20 C1
-                        msg = new SysQuery_800((byte)0x20);
+                        msg = new SysQuery_800(0x20);
                         if (base.Send(msg, 500))
                         {
                             //获得output模块的数据
@@ -511,7 +511,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                             if (this.readerType == "800")
                             {
                                 //读写器发送帧：A0 03 01 21 BC  接收帧：A0 07 01 21 00 31 36 31 0D C1
-                                msg = new SysQuery_800((byte)0x21);
+                                msg = new SysQuery_800(0x21);
                                 if (base.Send(msg, 500))
                                 {
                                     //获得output模块的数据
@@ -522,14 +522,13 @@ namespace Draderio.NetAPI.Protocol.IRP1
                                     // are extracted.
                                     if (_model.Length > 0) _model = _model.Substring(0, _model.Length - 1);
                                     //获取数字字符
-                                    string model = _model;
                                     string reg = "";
                                     List<String> regs = new List<string>(new string[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" });
                                     // Keeps only the ASCII digits. For example, the reply "RF161x"
                                     // gives "161".
-                                    for (int i = 0; i < model.Length; i++)
+                                    for (int i = 0; i < _model.Length; i++)
                                     {
-                                        string s1 = model.Substring(i, 1);
+                                        string s1 = _model.Substring(i, 1);
                                         if (regs.Contains(s1))
                                         {
                                             reg += s1;
@@ -585,7 +584,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                 //A0 03 01 14 B7  查询超高频RXD是否有RSSI信息帧：A0 04 01 14 01 B4
                 if (this.readerType == "800" && ModelNumber != "XC-RF812" && ModelNumber != "XC-RF853")
                 {
-                    SysQuery_800 query_rssi = new SysQuery_800((byte)0x14);
+                    SysQuery_800 query_rssi = new SysQuery_800(0x14);
                     if (base.Send(query_rssi, 500))
                     {
                         if (query_rssi.ReceivedMessage.QueryData != null && query_rssi.ReceivedMessage.QueryData.Length > 0)
@@ -609,7 +608,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                 //A0 03 01 18 BB  查询超高频RXD是否有UTC信息帧：A0 04 01 18 01 B0
                 if (this.readerType == "800" && ModelNumber != "XC-RF812" && ModelNumber != "XC-RF853")
                 {
-                    SysQuery_800 query_utc = new SysQuery_800((byte)0x18);
+                    SysQuery_800 query_utc = new SysQuery_800(0x18);
                     if (base.Send(query_utc, 500))
                     {
                         if (query_utc.ReceivedMessage.QueryData != null && query_utc.ReceivedMessage.QueryData.Length > 0)
@@ -626,14 +625,14 @@ namespace Draderio.NetAPI.Protocol.IRP1
 
                 //6C QueryTagGroup可能存在返回0的情况
                 //A0 03 01 30 CD  查询标签操作时返回选项：A0 06 01 30 05 01 00 88 AB
-                TagOperationQuery_6C msg1 = new TagOperationQuery_6C((byte)0x30);
+                TagOperationQuery_6C msg1 = new TagOperationQuery_6C(0x30);
                 // Query 0x30 decides whether tag reports carry a read count. The third byte must
                 // equal 2, and a shorter or missing reply turns the feature off.
                 if (base.Send(msg1, 500))
                 {
                     if (msg1.ReceivedMessage.QueryData != null && msg1.ReceivedMessage.QueryData.Length >= 3)
                     {
-                        if (Convert.ToInt32(msg1.ReceivedMessage.QueryData[2]) == 2)
+                        if (msg1.ReceivedMessage.QueryData[2] == 2)
                             isTagCountEnable = true;
                         else
                             isTagCountEnable = false;
@@ -730,7 +729,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     {
                         info = null;
                     }
-                    return ((IMessageNotification)msg).StatusCode == 0 ? true : false;
+                    return ((IMessageNotification)msg).StatusCode == 0;
                 }
                 else
                 {
@@ -753,11 +752,10 @@ namespace Draderio.NetAPI.Protocol.IRP1
         /// </summary>
         private int bytesToInt2(byte[] src, int offset)
         {
-            int value = (int)(((src[offset] & 0xFF) << 24)
+            return ((src[offset] & 0xFF) << 24)
                     | ((src[offset + 1] & 0xFF) << 16)
                     | ((src[offset + 2] & 0xFF) << 8)
-                    | (src[offset + 3] & 0xFF));
-            return value;
+                    | (src[offset + 3] & 0xFF);
         }
 
 
