@@ -10,7 +10,7 @@ namespace ATx88Demo
     /// </summary>
     public class BarcodeListItem
     {
-        private string m_strBarocde;
+        private string m_strBarcode;
 
         private BarcodeType m_Type;
 
@@ -24,7 +24,7 @@ namespace ATx88Demo
          * @brief Constructor
          */
         public BarcodeListItem() {
-            m_strBarocde = string.Empty;
+            m_strBarcode = string.Empty;
             m_Type = BarcodeType.UNKNOWN;
             m_CodeId = string.Empty;
             m_nCount = 0;
@@ -39,7 +39,7 @@ namespace ATx88Demo
          * @param index
          */
         public BarcodeListItem(BarcodeType type, string codeId, string barcode, int index) {
-            m_strBarocde = barcode;
+            m_strBarcode = barcode;
             m_Type = type;
             m_CodeId = codeId;
             // A newly scanned code starts at one read, while the empty constructor starts at zero.
@@ -52,7 +52,7 @@ namespace ATx88Demo
         }
 
         public string Barcode {
-            get { return m_strBarocde; }
+            get { return m_strBarcode; }
         }
 
         public string CodeID {
@@ -76,7 +76,7 @@ namespace ATx88Demo
         }
 
         public override string ToString() {
-            return string.Format("[{0}], {1}, {2}, {3}", m_strBarocde, m_Type.ToString(), m_CodeId, m_nCount.ToString());
+            return string.Format("[{0}], {1}, {2}, {3}", m_strBarcode, m_Type.ToString(), m_CodeId, m_nCount.ToString());
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
     {
         private List<byte> buffList = new List<byte>();
         private byte[] recvbuff;
-        private string porType;
+        private string portType;
         private volatile bool is56 = false;
 
         #region IProcess 成员
@@ -31,11 +31,11 @@ namespace Draderio.NetAPI.Protocol.IRP1
         {
             get
             {
-                return porType;
+                return portType;
             }
             set
             {
-                porType = value;
+                portType = value;
             }
         }
 
@@ -71,7 +71,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
             //   2. 一段完整回应数据的前一部分，
             //      需要保留后一部分，放在下一次 Parse（）中处理
             //   3. 多段完整回应数据，需要逐段解析
-            if (porType == "RS232" || porType == "USB")
+            if (portType == "RS232" || portType == "USB")
             {
                 List<byte> blist = new List<byte>();
                 // Removes the escaping: 0x55 start bytes are dropped, 0x56 0x56 becomes 0x55 and
@@ -223,24 +223,24 @@ namespace Draderio.NetAPI.Protocol.IRP1
                         // data, a complete CRC-valid frame is searched for further on.
                         if (msgLen > 50 && (recvbuff.Length >= 7))
                         {
-                            bool bFM = false;
+                            bool foundFrame = false;
                             for (int i = 1; i < recvbuff.Length; i++)
                             {
                                 if (recvbuff[i] > 5)
                                     continue;
                                 else
                                 {
-                                    int iTemp = 0;
+                                    int tempLen = 0;
                                     if (i <= (recvbuff.Length - 5))
                                     {
-                                        iTemp = recvbuff[i + 1];
+                                        tempLen = recvbuff[i + 1];
                                         if (recvbuff[i] > 0)
-                                            iTemp = (recvbuff[i] << 8) + recvbuff[i + 1];
+                                            tempLen = (recvbuff[i] << 8) + recvbuff[i + 1];
                                     }
 
-                                    if (iTemp != 0 && (iTemp + 4) <= (recvbuff.Length - i))
+                                    if (tempLen != 0 && (tempLen + 4) <= (recvbuff.Length - i))
                                     {
-                                        byte[] temp = new byte[4 + iTemp];
+                                        byte[] temp = new byte[4 + tempLen];
                                         Array.Copy(recvbuff, i, temp, 0, temp.Length);
                                         if (CRCClass.ValidateCRC16(temp))
                                         {
@@ -249,7 +249,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                                             index = index + i + temp.Length;
                                             lastIndex = index;
 
-                                            bFM = true;
+                                            foundFrame = true;
                                             recvbuff = null;
                                             break;
                                         }
@@ -257,7 +257,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                                 }
                             }
 
-                            if (bFM)
+                            if (foundFrame)
                                 continue;
                         }
 

@@ -36,8 +36,8 @@ namespace Draderio.NetAPI.Protocol.IRP1
         {
             // The value must parse as a UInt32 in the source base, so negative or overlong input
             // throws.
-            uint spirit = Convert.ToUInt32(value, fromBase);
-            return Convert.ToString(spirit, toBase);
+            uint number = Convert.ToUInt32(value, fromBase);
+            return Convert.ToString(number, toBase);
         }
     }
 }

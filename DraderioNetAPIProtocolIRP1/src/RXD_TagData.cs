@@ -416,20 +416,20 @@ namespace Draderio.NetAPI.Protocol.IRP1
                         DateTime currentDate = DateTime.Now.ToUniversalTime();
                         DateTime Date = new DateTime(1970, 1, 1, 0, 0, 0);
                         TimeSpan span = currentDate.Subtract(Date);
-                        int test = (int)span.TotalSeconds;
-                        int milisec1 = DateTime.Now.Millisecond * 1000;
+                        int seconds = (int)span.TotalSeconds;
+                        int microseconds = DateTime.Now.Millisecond * 1000;
                         byte[] keep_time = new byte[8];
-                        keep_time[0] = (byte)(test >> 24 & 0xFF);
-                        keep_time[1] = (byte)(test >> 16 & 0xFF);
-                        keep_time[2] = (byte)(test >> 8 & 0xFF);
-                        keep_time[3] = (byte)(test >> 0 & 0xFF);
+                        keep_time[0] = (byte)(seconds >> 24 & 0xFF);
+                        keep_time[1] = (byte)(seconds >> 16 & 0xFF);
+                        keep_time[2] = (byte)(seconds >> 8 & 0xFF);
+                        keep_time[3] = (byte)(seconds >> 0 & 0xFF);
 
-                        keep_time[4] = (byte)(milisec1 >> 24 & 0xFF);
-                        keep_time[5] = (byte)(milisec1 >> 16 & 0xFF);
-                        keep_time[6] = (byte)(milisec1 >> 8 & 0xFF);
-                        keep_time[7] = (byte)(milisec1 >> 0 & 0xFF);
-                        Keepalive ack1 = (Keepalive)msg;
-                        reader.Send(new Keepalive(ack1.ReceivedMessage.Sequence, keep_time));
+                        keep_time[4] = (byte)(microseconds >> 24 & 0xFF);
+                        keep_time[5] = (byte)(microseconds >> 16 & 0xFF);
+                        keep_time[6] = (byte)(microseconds >> 8 & 0xFF);
+                        keep_time[7] = (byte)(microseconds >> 0 & 0xFF);
+                        Keepalive keepalive = (Keepalive)msg;
+                        reader.Send(new Keepalive(keepalive.ReceivedMessage.Sequence, keep_time));
                         break;
                     // Business data is acknowledged by echoing its type and message ID.
                     case "CustomBusinessData":

@@ -460,8 +460,8 @@ namespace Draderio.NetAPI.Protocol.IRP1
             // Filter settings and capability probing run only after a successful connect. The XML
             // values are re-read on every connect, so edits to the file take effect on the next
             // connect.
-            bool flag = base.Connect();
-            if (flag)
+            bool connected = base.Connect();
+            if (connected)
             {
                 // Clearing the table means duplicate suppression starts fresh on each connection.
                 myDt.Rows.Clear();
@@ -625,14 +625,14 @@ namespace Draderio.NetAPI.Protocol.IRP1
 
                 //6C QueryTagGroup可能存在返回0的情况
                 //A0 03 01 30 CD  查询标签操作时返回选项：A0 06 01 30 05 01 00 88 AB
-                TagOperationQuery_6C msg1 = new TagOperationQuery_6C(0x30);
+                TagOperationQuery_6C query_count = new TagOperationQuery_6C(0x30);
                 // Query 0x30 decides whether tag reports carry a read count. The third byte must
                 // equal 2, and a shorter or missing reply turns the feature off.
-                if (base.Send(msg1, 500))
+                if (base.Send(query_count, 500))
                 {
-                    if (msg1.ReceivedMessage.QueryData != null && msg1.ReceivedMessage.QueryData.Length >= 3)
+                    if (query_count.ReceivedMessage.QueryData != null && query_count.ReceivedMessage.QueryData.Length >= 3)
                     {
-                        if (msg1.ReceivedMessage.QueryData[2] == 2)
+                        if (query_count.ReceivedMessage.QueryData[2] == 2)
                             isTagCountEnable = true;
                         else
                             isTagCountEnable = false;
@@ -644,7 +644,7 @@ namespace Draderio.NetAPI.Protocol.IRP1
                     isTagCountEnable = false;
 
             }
-            return flag;
+            return connected;
         }
 
         /// <summary>

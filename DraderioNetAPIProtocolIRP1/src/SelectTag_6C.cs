@@ -71,9 +71,9 @@ namespace Draderio.NetAPI.Protocol.IRP1
             // fit in one byte; 32 bytes would be 256 bits.
             if (tagID.Length > 32)
             {
-                byte[] usrDatatmp = new byte[32];
-                Array.Copy(tagID, 0, usrDatatmp, 0, 32);
-                tagID = usrDatatmp;
+                byte[] tagIDtmp = new byte[32];
+                Array.Copy(tagID, 0, tagIDtmp, 0, 32);
+                tagID = tagIDtmp;
             }
 
             int bitlen = tagID.Length * 8;

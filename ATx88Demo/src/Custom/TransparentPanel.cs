@@ -72,9 +72,9 @@ namespace ATx88Demo.Custom
 
                 System.Drawing.Imaging.ImageAttributes mattr = new System.Drawing.Imaging.ImageAttributes();
                 // Centres the image, e.g. client width 200 and image width 50 give x = 75.
-                int width = this.ClientSize.Width / 2 - m_Image.Width / 2;
-                int height = this.ClientSize.Height / 2 - m_Image.Height / 2;
-                Rectangle r = new Rectangle(width, height, m_Image.Width, m_Image.Height);
+                int x = this.ClientSize.Width / 2 - m_Image.Width / 2;
+                int y = this.ClientSize.Height / 2 - m_Image.Height / 2;
+                Rectangle r = new Rectangle(x, y, m_Image.Width, m_Image.Height);
                 mattr.SetColorKey(m_MaskColor, m_MaskColor);
 
                 e.Graphics.DrawImage(mask, r, 0, 0, m_Image.Width, m_Image.Height, GraphicsUnit.Pixel, mattr);
