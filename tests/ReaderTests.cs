@@ -13,9 +13,9 @@ using ReaderSimulator;
 using Xunit;
 
 /// <summary>
-/// Reader jobs over TCP against the reader simulator on a free loopback port.
+/// The Reader over TCP against the reader simulator on a free loopback port.
 /// </summary>
-public class ReaderJobTests : IDisposable
+public class ReaderTests : IDisposable
 {
     const string Epc1 = "E20000000000000000000001", Epc2 = "E20000000000000000000002";
     readonly List<string> lines = new List<string>();
